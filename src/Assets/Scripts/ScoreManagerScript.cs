@@ -1,0 +1,10 @@
+using UnityEngine;
+
+using SyneDor.Character;
+public class ScoreManagerScript : MonoBehaviour {
+
+	public ScoreManagerScript ()
+    {
+		
+	}
+}
