@@ -72,6 +72,10 @@ public static class Program
             {
                 shown += $" x scale {transform.localScale.x:0.00}";
             }
+            if (obj.GetComponent<SpriteRenderer>()?.flipX == true)
+            {
+                shown += " flipped";
+            }
             Console.WriteLine(shown);
         }
         var pieces = Engine.Objects.Where(o => o.transform.parent == map).ToList();

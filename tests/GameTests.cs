@@ -36,4 +36,25 @@ public class GameTests
         float speed = _boss.GetComponent<Rigidbody2D>().velocity.magnitude;
         Assert.InRange(speed, 1, _boss.GetComponent<CharacterInteractionScript>().MaxSpeed + 1e-4f);
     }
+
+    // Puts the mouse on a world point, through the camera
+    private static void MouseAt(Vector2 world)
+    {
+        Camera camera = Camera.main;
+        Vector3 viewport = camera.WorldToViewportPoint(world);
+        Input.mousePosition = new Vector3(viewport.x * camera.pixelWidth, viewport.y * camera.pixelHeight, 0);
+    }
+
+    [Fact]
+    public void TheBossFacesTheMouse()
+    {
+        SpriteRenderer sprite = _boss.GetComponent<SpriteRenderer>();
+        MouseAt(_boss.transform.position + new Vector3(-3, 0, 0));
+        Play(1);
+        Assert.True(sprite.flipX);
+        MouseAt(_boss.transform.position + new Vector3(3, 0, 0));
+        Play(1);
+        Assert.False(sprite.flipX);
+        Assert.Equal(Quaternion.identity, _boss.transform.rotation);
+    }
 }

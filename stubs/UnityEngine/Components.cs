@@ -70,6 +70,7 @@ namespace UnityEngine
     public class SpriteRenderer : Behaviour
     {
         public Color color = new Color(1, 1, 1, 1);
+        public bool flipX;
 
         public Bounds bounds => new Bounds { size = new Vector3(transform.localScale.x, transform.localScale.y, 0) };
     }

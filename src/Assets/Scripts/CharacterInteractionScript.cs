@@ -38,12 +38,14 @@ public class CharacterInteractionScript : MonoBehaviour
     private bool _isAlive = true;
 
     private Animator _anim;
+    private SpriteRenderer _sprite;
 
     SoundManager soundManager;
 
     private void Awake()
     {
         _anim = GetComponent<Animator>();
+        _sprite = GetComponent<SpriteRenderer>();
         _rBody = GetComponent<Rigidbody2D>();
 
         _initialHealth = _health;
@@ -91,6 +93,8 @@ public class CharacterInteractionScript : MonoBehaviour
     /// <param name="direction">The direction the character should look in</param>
     public void Look(Vector2 direction)
     {
+        // Face the sprite left or right; the transform's rotation is left to the arms and death
+        _sprite.flipX = direction.x < 0;
     }
 
     /// <summary>
