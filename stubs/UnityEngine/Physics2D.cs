@@ -106,14 +106,27 @@ namespace UnityEngine
             Engine.Touch(overlapping);
         }
 
-        // At least one is a trigger, their layers meet, neither is the other's own part, and the circles overlap
+        // At least one is a trigger and one has a body, their layers meet, neither is the other's own part, and the circles overlap
         private static bool Meet(Collider2D a, Collider2D b)
         {
             int layerA = a.gameObject.layer, layerB = b.gameObject.layer;
-            return (a.isTrigger || b.isTrigger)
+            return (a.isTrigger || b.isTrigger) && (HasBody(a.transform) || HasBody(b.transform))
                 && !_ignored.Contains((Math.Min(layerA, layerB), Math.Max(layerA, layerB)))
                 && !Within(a.transform, b.transform) && !Within(b.transform, a.transform)
                 && ((Vector2)a.transform.position - (Vector2)b.transform.position).magnitude < a.radius + b.radius;
+        }
+
+        // A collider moves with the body on its object or the nearest parent
+        private static bool HasBody(Transform part)
+        {
+            for (; part is not null; part = part._parent)
+            {
+                if (part.gameObject.GetComponent<Rigidbody2D>() != null)
+                {
+                    return true;
+                }
+            }
+            return false;
         }
 
         private static bool Within(Transform part, Transform owner)
