@@ -28,7 +28,7 @@ public static class Scene
         Ignore("Healing", "RaidBoss");
 
         var camera = new GameObject("Main Camera") { tag = "MainCamera" };
-        camera.transform.position = new Vector3(5, 4, -10);
+        camera.transform.position = new Vector3(5, 5, -10);
         camera.AddComponent<Camera>();
         Add<CameraFollowScript>(camera, "dampTime", 0.15f);
 
