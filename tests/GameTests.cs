@@ -236,11 +236,13 @@ public class GameTests
         archer.TakeDamage(50);
         Assert.True(HealthChange(archer) > 0);
 
-        CharacterInteractionScript warrior = Place("Warrior", new Vector2(-1, 0));
+        // Once its body has come to rest, a dead hero no longer moves
+        CharacterInteractionScript warrior = Place("Warrior", new Vector2(-5, 0));
         warrior.TakeDamage(1000);
-        Place("Warrior", new Vector2(-1, 0));
-        Place("Wizard", new Vector2(-50, -50));
-        Assert.Equal(0, HealthChange(boss, 50));
+        Play(260);
+        Vector3 body = warrior.transform.position;
+        Play(10);
+        Assert.Equal(body, warrior.transform.position);
     }
 
     [Fact]
