@@ -266,12 +266,11 @@ public class GameTests
         Play(10);
         Assert.True(archer.transform.position.y < y - 1);
         Play(250);
+        archer.TakeDamage(10);
+        Assert.Equal(-430, archer.Health);
         Vector3 rest = archer.transform.position;
         Play(5);
         Assert.Equal(rest, archer.transform.position);
-
-        archer.TakeDamage(10);
-        Assert.Equal(-430, archer.Health);
         archer.PerformAttack(new Vector2(1, 0), AttackTypes.ArrowToTheKnee);
         Assert.Equal(0, Count("ArrowToTheKnee(Clone)"));
 
@@ -282,19 +281,24 @@ public class GameTests
     [Fact]
     public void HealthBarsFollowTheirCharactersAndShowTheirHealth()
     {
+        // The bar over a hero, at its offset
+        Transform BarOver(Vector2 hero) => Engine.Objects.Single(o => o.name == "HeroHealthBar(Clone)"
+            && ((Vector2)o.transform.position - hero - new Vector2(0, 0.8f)).magnitude < 0.01f).transform;
         CharacterInteractionScript wizard = Place("Wizard", new Vector2(3, 2));
         wizard.TakeDamage(25);
         Play(1);
-        Vector2 above = wizard.transform.position + new Vector3(0, 0.8f, 0);
-        Transform bar = Engine.Objects.Single(o => o.name == "HeroHealthBar(Clone)" && (o.transform.position - (Vector3)above).magnitude < 0.01f).transform;
+        Transform bar = BarOver(wizard.transform.position);
         Assert.Equal(0.75f, bar.localScale.x);
         wizard.TakeDamage(500);
         Play(1);
         Assert.Equal(0, bar.localScale.x);
 
         var manager = Find("HealthBarManager").GetComponent<HealthBarManagerScript>();
-        manager.TrackNewCharacter(Object.Instantiate(Find("Archer"), new Vector3(1, 1, 0), Quaternion.identity));
-        Assert.Equal(4, Count("HeroHealthBar(Clone)"));
+        GameObject recruit = Object.Instantiate(Find("Archer"), new Vector3(1, 1, 0), Quaternion.identity);
+        manager.TrackNewCharacter(recruit);
+        recruit.GetComponent<Rigidbody2D>().position = new Vector2(2, 2);
+        Play(1);
+        Assert.Equal(1, BarOver(new Vector2(2, 2)).localScale.x);
         GameObject crawler = Summon(KeyCode.Alpha1, "CrawlerRune(Clone)", "Crawler(Clone)");
         Assert.Throws<ArgumentException>(() => manager.TrackNewCharacter(crawler));
     }
