@@ -71,6 +71,14 @@ public class GameTests
         Input.held.Clear();
     }
 
+    // Puts the mouse on a world point, through the camera
+    private static void MouseAt(Vector2 world)
+    {
+        Camera camera = Camera.main;
+        Vector3 viewport = camera.WorldToViewportPoint(world);
+        Input.mousePosition = new Vector3(viewport.x * camera.pixelWidth, viewport.y * camera.pixelHeight, 0);
+    }
+
     [Fact]
     public void HoldingDMovesTheBossRightWithinItsMaxSpeed()
     {
@@ -79,14 +87,6 @@ public class GameTests
         Assert.True(_boss.transform.position.x > start + 0.5f);
         float speed = _boss.GetComponent<Rigidbody2D>().velocity.magnitude;
         Assert.InRange(speed, 1, _boss.GetComponent<CharacterInteractionScript>().MaxSpeed + 1e-4f);
-    }
-
-    // Puts the mouse on a world point, through the camera
-    private static void MouseAt(Vector2 world)
-    {
-        Camera camera = Camera.main;
-        Vector3 viewport = camera.WorldToViewportPoint(world);
-        Input.mousePosition = new Vector3(viewport.x * camera.pixelWidth, viewport.y * camera.pixelHeight, 0);
     }
 
     [Fact]
