@@ -117,28 +117,17 @@ namespace UnityEngine
         }
 
         // A collider moves with the body on its object or the nearest parent
-        private static bool HasBody(Transform part)
-        {
-            for (; part is not null; part = part._parent)
-            {
-                if (part.gameObject.GetComponent<Rigidbody2D>() != null)
-                {
-                    return true;
-                }
-            }
-            return false;
-        }
+        private static bool HasBody(Transform part) => Lineage(part).Any(p => p.gameObject.GetComponent<Rigidbody2D>() != null);
 
-        private static bool Within(Transform part, Transform owner)
+        private static bool Within(Transform part, Transform owner) => Lineage(part).Any(p => ReferenceEquals(p, owner));
+
+        // The part, then its parents up to the root
+        private static IEnumerable<Transform> Lineage(Transform part)
         {
             for (; part is not null; part = part._parent)
             {
-                if (ReferenceEquals(part, owner))
-                {
-                    return true;
-                }
+                yield return part;
             }
-            return false;
         }
     }
 }
