@@ -65,7 +65,7 @@ namespace UnityEngine
             Physics2D.Simulate(Time.deltaTime);
             foreach (MonoBehaviour script in Scripts().Where(s => s._started))
             {
-                if (script.enabled && script.gameObject.Active && !script._destroyed)
+                if (script.enabled && script.gameObject.Active)
                 {
                     Send(script, "Update");
                 }
