@@ -23,7 +23,7 @@ public class ArmFollowScript : MonoBehaviour
     private void Update()
     {
         Vector2 charPosition = _rBody.position;
-        Vector2 mousePosition = (Vector2)Camera.main.ScreenToWorldPoint(Input.mousePosition);
+        Vector2 mousePosition = Camera.main.ScreenToWorldPoint(Input.mousePosition);
         Vector2 offsetVec = (mousePosition - charPosition);
         offsetVec = offsetVec.normalized * _armDistance;
         Vector2 newPosition = new Vector2(offsetVec.x, offsetVec.y + _verticalOffset);

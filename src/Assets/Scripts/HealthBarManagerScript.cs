@@ -28,7 +28,7 @@ public class HealthBarManagerScript : MonoBehaviour
         Vector2 raidPos = raid.transform.position;
         raidPos.x += _raidBossBarOffsetHorizontal;
         raidPos.y += _raidBossBarOffsetVertical;
-        GameObject raidHealthBar = Instantiate(_raidBossHealthBar, raidPos, Quaternion.identity, this.transform) as GameObject;
+        GameObject raidHealthBar = Instantiate(_raidBossHealthBar, raidPos, Quaternion.identity, this.transform);
         _healthBars[raid] = raidHealthBar;
         
         GameObject[] heroes = GameObject.FindGameObjectsWithTag("Hero");
@@ -38,7 +38,7 @@ public class HealthBarManagerScript : MonoBehaviour
             Vector2 heroPos = hero.transform.position;
             heroPos.x += _heroBarOffsetHorizontal;
             heroPos.y += _heroBarOffsetVertical;
-            GameObject heroHealthBar =  Instantiate(_heroHealthBar, heroPos, Quaternion.identity, this.transform) as GameObject;
+            GameObject heroHealthBar =  Instantiate(_heroHealthBar, heroPos, Quaternion.identity, this.transform);
             _healthBars[hero] = heroHealthBar;
         }
 	}
@@ -102,7 +102,7 @@ public class HealthBarManagerScript : MonoBehaviour
             throw new System.ArgumentException("The passed in object's char type was not handled!");
         }
 
-        GameObject healthBar = Instantiate(barObject, charPos, Quaternion.identity, this.transform) as GameObject;
+        GameObject healthBar = Instantiate(barObject, charPos, Quaternion.identity, this.transform);
         _healthBars[charObj] = healthBar;
     }
 }
