@@ -59,15 +59,15 @@ public class DrawMap : MonoBehaviour
 				{
 					if (j == 0)
 					{
-						GameObject wallRighttInstance = (GameObject)Instantiate(VerticalWallLeft, new Vector3(j * TileHeight + (spacingX), i * TileWidth + (spacingY), z), Quaternion.Euler(new Vector3(0, 0, 0)));
-						wallRighttInstance.transform.SetParent(transform);
+						GameObject verticalWallInstance = Instantiate(VerticalWallLeft, new Vector3(j * TileHeight + (spacingX), i * TileWidth + (spacingY), z), Quaternion.identity);
+						verticalWallInstance.transform.SetParent(transform);
 					}
 					else if (j == height - 1)
 					{
-						GameObject wallRighttInstance = (GameObject)Instantiate(VerticalWallRight, new Vector3(j * TileHeight + (spacingX), i * TileWidth + (spacingY), z), Quaternion.Euler(new Vector3(0, 0, 0)));
-						wallRighttInstance.transform.SetParent(transform);
+						GameObject verticalWallInstance = Instantiate(VerticalWallRight, new Vector3(j * TileHeight + (spacingX), i * TileWidth + (spacingY), z), Quaternion.identity);
+						verticalWallInstance.transform.SetParent(transform);
 					}
-                    GameObject wallInstance = (GameObject)Instantiate(HorizontalWall, new Vector3(j * TileHeight + (spacingX), i * TileWidth + (spacingY), z), Quaternion.Euler(new Vector3(0, 0, 0)));
+                    GameObject wallInstance = Instantiate(HorizontalWall, new Vector3(j * TileHeight + (spacingX), i * TileWidth + (spacingY), z), Quaternion.identity);
 					wallInstance.transform.SetParent(transform);
 				}
 				// Bottom Wall
@@ -75,29 +75,29 @@ public class DrawMap : MonoBehaviour
 				{
 					if (j >= height / 2 - (hallwayWidth / 2) && j <= height / 2 + (hallwayWidth / 2) - 1)
 					{
-						GameObject wallInstance = (GameObject)Instantiate(HorizontalWallDoor, new Vector3(j * TileHeight + (spacingX), i * TileWidth + (spacingY), z), Quaternion.Euler(new Vector3(0, 0, 0)));
+						GameObject wallInstance = Instantiate(HorizontalWallDoor, new Vector3(j * TileHeight + (spacingX), i * TileWidth + (spacingY), z), Quaternion.identity);
 						wallInstance.transform.SetParent(transform);
 					}
 					else
 					{
-						GameObject wallInstance = (GameObject)Instantiate(HorizontalWall, new Vector3(j * TileHeight + (spacingX), i * TileWidth + (spacingY), z), Quaternion.Euler(new Vector3(0, 0, 0)));
+						GameObject wallInstance = Instantiate(HorizontalWall, new Vector3(j * TileHeight + (spacingX), i * TileWidth + (spacingY), z), Quaternion.identity);
 						wallInstance.transform.SetParent(transform);
 					}
 				}
 				// Left Wall
 				else if (j == 0)
 				{
-					GameObject wallRighttInstance = (GameObject)Instantiate(VerticalWallLeft, new Vector3(j * TileHeight + (spacingX), i * TileWidth + (spacingY), z), Quaternion.Euler(new Vector3(0, 0, 0)));
-					wallRighttInstance.transform.SetParent(transform);
+					GameObject verticalWallInstance = Instantiate(VerticalWallLeft, new Vector3(j * TileHeight + (spacingX), i * TileWidth + (spacingY), z), Quaternion.identity);
+					verticalWallInstance.transform.SetParent(transform);
 				}
 				// Right Wall
 				else if (j == height - 1)
 				{
-					GameObject wallRighttInstance = (GameObject)Instantiate(VerticalWallRight, new Vector3(j * TileHeight + (spacingX), i * TileWidth + (spacingY), z), Quaternion.Euler(new Vector3(0, 0, 0)));
-					wallRighttInstance.transform.SetParent(transform);
+					GameObject verticalWallInstance = Instantiate(VerticalWallRight, new Vector3(j * TileHeight + (spacingX), i * TileWidth + (spacingY), z), Quaternion.identity);
+					verticalWallInstance.transform.SetParent(transform);
 				}
 
-				GameObject instance = (GameObject)Instantiate (Tile, new Vector3 (j * TileHeight + (spacingX), i * TileWidth + (spacingY), z), Quaternion.Euler (new Vector3 (0, 0, 0)));
+				GameObject instance = Instantiate (Tile, new Vector3 (j * TileHeight + (spacingX), i * TileWidth + (spacingY), z), Quaternion.identity);
 				instance.transform.SetParent (transform);
 			}
 		}
@@ -112,16 +112,16 @@ public class DrawMap : MonoBehaviour
 				// Left Hallway Wall
 				if(i == height / 2 - (hallwayWidth / 2))
 				{
-					GameObject wallRighttInstance = (GameObject)Instantiate(VerticalWallLeft, new Vector3(i * TileHeight + (spacingX), -1 * (j * TileWidth + (spacingY)) + TileWidth, z - 1), Quaternion.Euler(new Vector3(0, 0, 0)));
-					wallRighttInstance.transform.SetParent(transform);
+					GameObject verticalWallInstance = Instantiate(VerticalWallLeft, new Vector3(i * TileHeight + (spacingX), -1 * (j * TileWidth + (spacingY)) + TileWidth, z - 1), Quaternion.identity);
+					verticalWallInstance.transform.SetParent(transform);
 				}
 				// Right Hallway Wall
 				else if(i == height / 2 + (hallwayWidth / 2) - 1)
 				{
-					GameObject wallRighttInstance = (GameObject)Instantiate(VerticalWallRight, new Vector3(i * TileHeight + (spacingX), -1 * (j * TileWidth + (spacingY)) + TileWidth, z - 1), Quaternion.Euler(new Vector3(0, 0, 0)));
-					wallRighttInstance.transform.SetParent(transform);
+					GameObject verticalWallInstance = Instantiate(VerticalWallRight, new Vector3(i * TileHeight + (spacingX), -1 * (j * TileWidth + (spacingY)) + TileWidth, z - 1), Quaternion.identity);
+					verticalWallInstance.transform.SetParent(transform);
 				}
-				GameObject instance = (GameObject)Instantiate (Tile, new Vector3 (i * TileHeight + (spacingX), -1 * (j * TileWidth + (spacingY)), z), Quaternion.Euler (new Vector3 (0, 0, 0)));
+				GameObject instance = Instantiate (Tile, new Vector3 (i * TileHeight + (spacingX), -1 * (j * TileWidth + (spacingY)), z), Quaternion.identity);
 				instance.transform.SetParent (transform);
 			}
 		}
