@@ -206,13 +206,13 @@ public class CharacterInteractionScript : MonoBehaviour
                 {
                     float attackRange = _attackDataManager.GetAttackRange(AttackTypes.WarriorSwing);
                     int layerMask = 1 << LayerMask.NameToLayer("RaidBoss");
-                    RaycastHit2D fancyRaycastThingy = Physics2D.Raycast(_rBody.position, direction, attackRange, layerMask);
-                    if (fancyRaycastThingy.collider != null)
+                    RaycastHit2D hit = Physics2D.Raycast(_rBody.position, direction, attackRange, layerMask);
+                    if (hit.collider != null)
                     {
-                        CharacterInteractionScript scriptThing = fancyRaycastThingy.collider.gameObject.GetComponent<CharacterInteractionScript>();
-                        if (scriptThing != null)
+                        CharacterInteractionScript hitChar = hit.collider.gameObject.GetComponent<CharacterInteractionScript>();
+                        if (hitChar != null)
                         {
-                            scriptThing.TakeDamage(_attackDataManager.GetAttackDamage(AttackTypes.WarriorSwing));
+                            hitChar.TakeDamage(_attackDataManager.GetAttackDamage(AttackTypes.WarriorSwing));
                         }
                     }
 
