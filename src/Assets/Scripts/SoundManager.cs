@@ -68,9 +68,8 @@ public class SoundManager : MonoBehaviour
 
     public void PlayTalkSound()
     {
-        int val = Random.Range(1, 7);
-        GameObject g = talkSounds[val];
-        Instantiate(g);
+        int index = Random.Range(1, 7);
+        Instantiate(talkSounds[index]);
     }
 
     public void PlayAttackSound(AttackTypes attackType)
